@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class FightAnimation
+{
+    public int HitTypeIndex;
+    public int ActiveColliderIndex;
+}

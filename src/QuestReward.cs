@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class QuestReward {
+    public int Gold;
+    public int Exp;
+}

@@ -1,0 +1,16 @@
+/*
+ * A highlight tagged with a quest id and a stage id; Enable shows or hides its object.
+ */
+using UnityEngine;
+
+public class UIQuestLighter : MonoBehaviour
+{
+	public int QuestId;
+
+	public int StageId;
+
+	public void Enable(bool enable)
+	{
+		base.gameObject.SetActive(enable);
+	}
+}
