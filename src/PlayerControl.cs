@@ -389,11 +389,11 @@ public class PlayerControl : MonoBehaviour, IDamagable {
 			return;
 		if(PlayerStats.CurrentArmor > 0)
 		{
-			PlayerStats.CurrentArmor += (int)damage;
+			PlayerStats.CurrentArmor -= (int)damage;
 			if(PlayerStats.CurrentArmor < 0)
 				PlayerStats.CurrentArmor = 0;
 		}
-		else PlayerStats.CurrentHealth += (int)damage;
+		else PlayerStats.CurrentHealth -= (int)damage;
 		UIManager.Instance.SetHealth();
 		UIManager.Instance.SetArmor();
 		if(PlayerStats.CurrentHealth <= 0)

@@ -159,6 +159,6 @@ public class QuestCompletePanel : MonoBehaviour, IShowVideo
 		}
 		_resultPanel.SetActive(value: false);
 		base.gameObject.SetActive(value: false);
-		QuestManager.Instance.OnQuestEnded(success: true);
+		QuestManager.Instance.OnQuestEnded(win: true);
 	}
 }

@@ -15,7 +15,7 @@ public class TextWindow : MonoBehaviour
 
 	public void ShowText(string titleText, string mainText)
 	{
-		UIManager.Instance.Pause(state: true);
+		UIManager.Instance.Pause(pause: true);
 		base.gameObject.SetActive(value: true);
 		_titleTextField.text = titleText;
 		_mainTextField.text = mainText;
@@ -23,7 +23,7 @@ public class TextWindow : MonoBehaviour
 
 	public void Hide()
 	{
-		UIManager.Instance.Pause(state: false);
+		UIManager.Instance.Pause(pause: false);
 		Time.timeScale = 1f;
 		base.gameObject.SetActive(value: false);
 	}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DistrictWaypoint : MonoBehaviour
+{
+    public Vector3 Position => transform.position;
+}

@@ -1,0 +1,6 @@
+public enum EndType
+{
+    HeroDeath,
+    MissionDeath,
+    MissionFailed
+}

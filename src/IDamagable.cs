@@ -1,0 +1,4 @@
+public interface IDamagable
+{
+    void TakeDamage(float damage);
+}

@@ -1,0 +1,5 @@
+public enum RewardPanelTypes
+{
+    Armor,
+    IncreaseReward
+}
