@@ -65,6 +65,10 @@ public static class GameScene
         hint.Add<HintManagement>("message", "Use the joystick to move, Fly to take off.");
 
         Make.Obj("LightQuad", null, 5f, 3f, 5f).Add<LightQuad>("_rotationSpeed", 90f);
+        var floating = Make.UI("FloatingText", null);
+        floating.transform.localPosition = new Vector3(1f, 2.5f, 0.8f);
+        floating.Add<UIUpper>("damageText", floating.AddComponent<UnityEngine.UI.Text>());
+        floating.GetComponent<UnityEngine.UI.Text>().text = "-50";
         Make.Obj("HiddenObject", null, -5f, 1f, 10f).Add<Rotator>("rotVector", new Vector3(0f, 45f, 0f));
         var sign = Make.Obj("WallText", null, -10f, 3f, 20f);
         sign.Add<WallTextLocalization>("_wallTextEn", Make.Obj("WallTextEn", sign.transform), "_wallTextRu", Make.Obj("WallTextRu", sign.transform));
