@@ -19,6 +19,7 @@ public class QuestBorderWarning : MonoBehaviour {
             gameObject.SetActive(false);
         } else if (!gameObject.activeSelf && show) {
             _ui.SetActive(true);
+            _disabled = false;
             _linkedQuest = quest;
             _timer = _warningTime;
             gameObject.SetActive(true);

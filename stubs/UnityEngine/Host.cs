@@ -115,7 +115,7 @@ namespace UnityEngine
             GuiLabels.Clear();
             SendAll("OnGUI");
             RunCoroutines(true);
-            foreach (var d in Doomed.Where(d => d.due <= ScaledTime).ToList())
+            foreach (var d in Doomed.Where(d => d.due <= ScaledTime + 1e-6).ToList())
             {
                 Doomed.Remove(d);
                 DestroyNow(d.obj);
@@ -315,7 +315,7 @@ namespace UnityEngine
 
         private static void RunInvokes()
         {
-            foreach (var inv in Invokes.Where(i => i.due <= ScaledTime + 1e-9).ToList())
+            foreach (var inv in Invokes.Where(i => i.due <= ScaledTime + 1e-6).ToList())
             {
                 Invokes.Remove(inv);
                 if (!inv.owner) continue;
@@ -358,7 +358,7 @@ namespace UnityEngine
                     Coroutines.Remove(co);
                     continue;
                 }
-                if (co._endOfFrame != endOfFrame || co._wakeAt > ScaledTime + 1e-9) continue;
+                if (co._endOfFrame != endOfFrame || co._wakeAt > ScaledTime + 1e-6) continue;
                 if (!endOfFrame && co._frame >= _frame) continue;
                 Step(co);
                 if (co._done) Coroutines.Remove(co);
