@@ -164,6 +164,11 @@ public static class GameScene
     public static GameObject Fighter<T>(string name, Transform parent, bool prefab, int index) where T : Enemy
     {
         var go = Body(name, prefab, EnemyLayer);
+        go.GetComponent<Collider>().isTrigger = true;
+        var ragdoll = Make.Obj("Ragdoll", go.transform);
+        ragdoll.layer = EnemyLayer;
+        ragdoll.Box(0.6f, 1.8f, 0.6f);
+        ragdoll.AddComponent<Rigidbody>().isKinematic = true;
         var hand = Hand("Hand", go.transform, "EnemyHit", 0f);
         go.Add<FightController>("_attackDamage", 25f, "_hitsInfo", Hits(), "HitColliders", new[] { hand, hand }, "_enemyHitTag", "PlayerHit");
         go.Add<TargetsScaner>("_targetLayer", (LayerMask)(1 << PlayerLayer));

@@ -252,6 +252,7 @@ namespace UnityEngine
 
         internal static void Sleep(GameObject go)
         {
+            Physics.Forget(go);
             foreach (var c in go._components.ToList())
             {
                 DisableComponent(c);

@@ -17,7 +17,18 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector3 size = Vector3.one;
-        public bool enabled { get; set; } = true;
+        private bool _enabled = true;
+
+        public bool enabled
+        {
+            get { return _enabled; }
+            set
+            {
+                _enabled = value;
+                if (!value) Physics.Forget(gameObject);
+            }
+        }
+
         public Bounds bounds { get { return new Bounds(transform.position, size); } }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
     }
@@ -135,6 +146,12 @@ namespace UnityEngine
         private static bool Overlap(Bounds a, Bounds b)
         {
             return a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y && a.min.z < b.max.z && b.min.z < a.max.z;
+        }
+
+        // A collider that is switched off leaves its pairs: switched on again, it enters anew.
+        internal static void Forget(GameObject go)
+        {
+            _touching.RemoveWhere(p => p.Item1.gameObject == go || p.Item2.gameObject == go);
         }
 
         internal static void Step()
