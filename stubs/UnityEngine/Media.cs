@@ -141,7 +141,6 @@ namespace UnityEngine
     {
         private readonly Vector3[] _positions = new Vector3[2];
         public void SetPosition(int index, Vector3 position) { _positions[index] = position; }
-        public Vector3 GetPosition(int index) { return _positions[index]; }
     }
 
     public class Camera : Behaviour

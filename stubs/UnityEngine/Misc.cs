@@ -26,21 +26,17 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 
     public enum CursorLockMode
     {
         None,
-        Locked,
-        Confined
+        Locked
     }
 
     public enum TextAnchor
     {
-        UpperLeft,
-        UpperCenter,
         MiddleCenter
     }
 

@@ -21,7 +21,6 @@ namespace UnityEngine
         {
             private readonly List<UnityAction> _calls = new List<UnityAction>();
             public void AddListener(UnityAction call) { _calls.Add(call); }
-            public void RemoveListener(UnityAction call) { _calls.Remove(call); }
 
             public void Invoke()
             {
@@ -33,7 +32,6 @@ namespace UnityEngine
         {
             private readonly List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
             public void AddListener(UnityAction<T0> call) { _calls.Add(call); }
-            public void RemoveListener(UnityAction<T0> call) { _calls.Remove(call); }
 
             public void Invoke(T0 arg0)
             {
