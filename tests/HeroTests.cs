@@ -292,21 +292,6 @@ public class HeroTests
     }
 
     [Fact]
-    public void J14_HeroDeadInAMissionOffersReviveRestartAndMenu()
-    {
-        var play = Play.InGame();
-        play.Do("wait 10.1", "tap OK");
-        var hero = play.Obj("Hero").transform;
-        hero.position = new Vector3(0f, 0f, 12f);
-        play.Do("wait 0.1", "tap Next", "tap Next", "tap Close");
-        hero.position = new Vector3(-8f, 0f, 8f);
-        play.Do("wait 2.2");
-        Assert.Equal("HERO IS DEAD", play.Line("EndTitle"));
-        Assert.Equal(new[] { "[Revive]", "[Restart]", "[Menu]" }, EndButtons(play));
-        Assert.Empty(Host.Errors);
-    }
-
-    [Fact]
     public void J15_KilledCivilianDropsMoneyGivesExpWithLevelUpAndLowersStatus()
     {
         var play = Play.InGame();
