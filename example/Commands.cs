@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using UnityEngine;
 
-// The player's commands, one a line: tap, press, release, key, click, axis, wait, show, where, net.
+// The player's commands, one a line: tap, press, release, key, click, axis, slide, wait, show, where, net.
 public static class Commands
 {
     public static void Start()
@@ -38,8 +38,14 @@ public static class Commands
                 Act(true, arg);
                 break;
             case "axis":
-                var axis = arg.Split(' ');
-                Host.Axis(axis[0], float.Parse(axis[1], CultureInfo.InvariantCulture));
+                int cut = arg.LastIndexOf(' ');
+                Host.Axis(arg.Substring(0, cut), float.Parse(arg.Substring(cut + 1), CultureInfo.InvariantCulture));
+                break;
+            case "slide":
+                cut = arg.LastIndexOf(' ');
+                var slider = Host.Find(arg.Substring(0, cut))?.GetComponent<UnityEngine.UI.Slider>();
+                if (slider != null) slider.value = float.Parse(arg.Substring(cut + 1), CultureInfo.InvariantCulture);
+                Act(slider != null, arg.Substring(0, cut));
                 break;
             case "wait":
                 Host.Run(float.Parse(arg, CultureInfo.InvariantCulture));

@@ -66,16 +66,22 @@ public static class GameCanvas
             "_moneyText", Make.Label(pause.transform, "PauseMoney"), "_missionsText", Make.Label(pause.transform, "PauseMissions"),
             "_hidObjText", Make.Label(pause.transform, "PauseHiddenObjects"), "_enemiesText", Make.Label(pause.transform, "PauseEnemies"),
             "_civilianText", Make.Label(pause.transform, "PauseCivilians"), "_statusText", Make.Label(pause.transform, "PauseStatus"));
-        Make.Button(pause.transform, "Resume", ui.UnPause);
+        Make.Localized(pause.transform, "MissionsLabel", LT.MissionsCompleted);
+        Make.Localized(pause.transform, "HiddenObjectsCaption", LT.HiddenObjects);
+        Make.Localized(pause.transform, "EnemiesLabel", LT.EnemiesKilled);
+        Make.Localized(pause.transform, "CiviliansLabel", LT.CivilianKilled);
+        Make.Localized(pause.transform, "StatusLabel", LT.Status);
+        Labeled(Make.Button(pause.transform, "Resume", ui.UnPause), LT.Resume);
         Make.Button(pause.transform, "Settings", ui.Settings);
-        Make.Button(pause.transform, "Menu", ui.Menu);
+        Labeled(Make.Button(pause.transform, "Menu", ui.Menu), LT.Menu);
         var settings = MenuScene.BuildSettingsPanel(canvas, ui.OnBack);
 
         var end = Make.UI("EndPanel", canvas, false);
         var buttons = Make.UI("EndButtons", end.transform);
-        buttons.Add<EndPanelButtonHolder>("_reviveBtn", Make.Button(buttons.transform, "Revive", ui.Revive),
-            "_restartBtn", Make.Button(buttons.transform, "Restart", ui.Restart),
-            "_resumeBtn", Make.Button(buttons.transform, "Resume", ui.Resume), "_menuBtn", Make.Button(buttons.transform, "Menu", ui.Menu));
+        buttons.Add<EndPanelButtonHolder>("_reviveBtn", Labeled(Make.Button(buttons.transform, "Revive", ui.Revive), LT.Revive),
+            "_restartBtn", Labeled(Make.Button(buttons.transform, "Restart", ui.Restart), LT.Restart),
+            "_resumeBtn", Labeled(Make.Button(buttons.transform, "Resume", ui.Resume), LT.Resume),
+            "_menuBtn", Labeled(Make.Button(buttons.transform, "Menu", ui.Menu), LT.Menu));
         var endPanel = end.Add<EndPanel>("_titleTextField", Make.Label(end.transform, "EndTitle"), "_mainTextField", Make.Label(end.transform, "EndText"),
             "_buttonHolder", buttons.GetComponent<EndPanelButtonHolder>());
 
@@ -130,6 +136,13 @@ public static class GameCanvas
     private static void Set(object target, params object[] fields)
     {
         for (int i = 0; i < fields.Length; i += 2) Make.Set(target, (string)fields[i], fields[i + 1]);
+    }
+
+    // A button's caption: its localized text on a child named after the button, e.g. "ResumeText".
+    private static GameObject Labeled(GameObject button, LT item)
+    {
+        Make.Localized(button.transform, button.name + "Text", item);
+        return button;
     }
 
     private static void Lighter(Transform parent, string name, int stage)

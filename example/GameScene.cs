@@ -9,6 +9,7 @@ using LT = LocalizationManager.TextItems;
 public static class GameScene
 {
     public const int PlayerLayer = 8, EnemyLayer = 9, CivilianLayer = 10, RoadLayer = 11, HookableLayer = 12;
+    private const float RunPace = 3f, StepPace = 1.5f;
     private static GameObject _mapMarker;
 
     public static void Build()
@@ -95,12 +96,19 @@ public static class GameScene
         return new[] { new FightAnimation { HitTypeIndex = 0, ActiveColliderIndex = 0 }, new FightAnimation { HitTypeIndex = 1, ActiveColliderIndex = 1 } };
     }
 
+    // The controller's clips: hit and damage states, fight steps (root motion) towards or away from the enemy.
     private static Animator Animator(GameObject go)
     {
         var anim = go.AddComponent<Animator>();
         anim.BindState("Hit", 0.5f, new HitBehaviour());
         anim.BindState("Damage", 0.5f, new DamageBehaviour());
+        anim.BindMotion(Step);
         return anim;
+    }
+
+    private static float Step(Animator anim)
+    {
+        return anim.GetBool("FightMove") ? anim.GetInteger("FightMoveDirection") * StepPace : 0f;
     }
 
     private static GameObject Hero()
@@ -108,14 +116,18 @@ public static class GameScene
         var hero = Make.Obj("Hero");
         hero.tag = "Player";
         hero.layer = PlayerLayer;
-        hero.AddComponent<Rigidbody>();
-        hero.Box(0.6f, 1.8f, 0.6f);
-        Animator(hero);
-        var cam = Make.Obj("Main Camera", hero.transform, 0f, 0.5f, -4f);
+        hero.Add<Rigidbody>("mass", 25f, "drag", 2f);
+        hero.Box(0.6f, 1.8f, 0.6f).center = new Vector3(0f, 0.9f, 0f);
+        var anim = Animator(hero);
+        anim.applyRootMotion = true;
+        anim.BindMotion(a => a.GetBool("Die") || a.GetBool("Fly") ? 0f : a.GetBool("Fight") ? Step(a) : a.GetFloat("Speed") * RunPace);
+        var cam = Make.Obj("Main Camera");
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
-        var orbit = cam.AddComponent<ThirdPersonOrbitCam>();
-        var fightCam = Make.Obj("FightCamera", hero.transform);
+        var orbit = cam.Add<ThirdPersonOrbitCam>("player", hero.transform, "aimCamOffset", new Vector3(0f, 0.5f, -1f),
+            "horizontalAimingSpeed", 100f, "verticalAimingSpeed", 100f);
+        var fightCam = Make.Obj("FightCamera", hero.transform, 0f, 1.7f, 0f);
+        fightCam.transform.localRotation = Quaternion.Euler(0f, -90f, 0f);
         fightCam.AddComponent<Camera>();
         fightCam.AddComponent<FightCamera>();
         fightCam.SetActive(false);
@@ -148,7 +160,7 @@ public static class GameScene
     {
         var go = prefab ? Host.Prefab(name) : Make.Obj(name);
         go.layer = layer;
-        go.Box(0.6f, 1.8f, 0.6f);
+        go.Box(0.6f, 1.8f, 0.6f).center = new Vector3(0f, 0.9f, 0f);
         go.AddComponent<Rigidbody>().isKinematic = true;
         Animator(go);
         go.AddComponent<NavMeshAgent>();
@@ -167,7 +179,7 @@ public static class GameScene
         go.GetComponent<Collider>().isTrigger = true;
         var ragdoll = Make.Obj("Ragdoll", go.transform);
         ragdoll.layer = EnemyLayer;
-        ragdoll.Box(0.6f, 1.8f, 0.6f);
+        ragdoll.Box(0.6f, 1.8f, 0.6f).center = new Vector3(0f, 0.9f, 0f);
         ragdoll.AddComponent<Rigidbody>().isKinematic = true;
         var hand = Hand("Hand", go.transform, "EnemyHit", 0f);
         go.Add<FightController>("_attackDamage", 25f, "_hitsInfo", Hits(), "HitColliders", new[] { hand, hand }, "_enemyHitTag", "PlayerHit");

@@ -100,6 +100,8 @@ public class QuestCompletePanel : MonoBehaviour, IShowVideo
 		// The stats change at once; the animation that follows only displays the change.
 		PlayerStats.Exp += _reward.Exp;
 		PlayerStats.Money += _reward.Gold;
+		UIManager.Instance.SetExp();
+		UIManager.Instance.SetMoney();
 		_resultPanel.SetActive(value: true);
 		StartCoroutine(AnimResults());
 	}

@@ -20,14 +20,14 @@ public class HeroTests
         return done();
     }
 
-    // The street enemy chases the hero put beside it and stands close, a traffic enemy chases from
+    // The street enemy chases the hero put a few metres from it, a traffic enemy chases from
     // farther; then the duel starts by the given command.
     private static Play Duel(string start = "tap Fight")
     {
         var play = Play.InGame();
-        play.Obj("Hero").transform.position = new Vector3(-12f, 0f, 0f);
-        play.Do("wait 1.5");
-        play.Obj("TrafficEnemy(Clone)").transform.position = new Vector3(-12f, 0f, 6f);
+        play.Obj("Hero").transform.position = new Vector3(-9f, 0f, 0f);
+        play.Do("wait 0.1");
+        play.Obj("TrafficEnemy(Clone)").transform.position = new Vector3(-9f, 0f, 6f);
         play.Do("wait 0.1");
         Assert.Contains("[Fight] lit", play.Screen());
         return play.Do(start);
@@ -93,29 +93,41 @@ public class HeroTests
     }
 
     [Fact]
-    public void J7_WalkingTurnsTheHeroAndSprintsAfterFiveSeconds()
+    public void J7_StickTurnsTheHeroToTheCameraWayWalksStopsAndSprints()
     {
         var play = Play.InGame();
         var hero = play.Get<PlayerControl>("Hero");
-        play.Do("axis Horizontal 1", "wait 0.2");
-        Assert.InRange(hero.transform.eulerAngles.y, 20f, 90f);
-        play.Do("axis Horizontal 0", "wait 1");
-        var yaw = hero.transform.eulerAngles.y;
-        play.Do("axis Vertical 1", "wait 4.8");
-        Assert.InRange(hero.transform.eulerAngles.y, yaw - 1f, yaw + 1f);
-        Assert.True(hero.transform.position.z > 0.5f);
+        var at = hero.transform;
+        play.Do("axis Horizontal 1", "wait 1.5");
+        Assert.InRange(at.eulerAngles.y, 85f, 95f);
+        Assert.True(at.position.x > 2.5f);
+        play.Do("axis Horizontal 0", "axis Vertical -1", "wait 1");
+        var from = at.position;
+        play.Do("wait 0.5");
+        Assert.InRange(at.eulerAngles.y, 175f, 185f);
+        Assert.InRange(from.z - at.position.z, 1.4f, 1.6f);
+        play.Do("axis Vertical 0", "axis Mouse X 1", "wait 0.9", "axis Mouse X 0");
+        from = at.position;
+        play.Do("wait 0.1");
+        Assert.True(Vector3.Distance(from, at.position) < 0.01f);
+        play.Do("axis Vertical 1", "wait 1");
+        Assert.InRange(at.eulerAngles.y, 85f, 95f);
+        play.Do("wait 3.9");
         Assert.False(hero.IsSprinting);
+        play.Do("wait 0.2");
+        from = at.position;
         play.Do("wait 0.3");
         Assert.True(hero.IsSprinting);
-        Assert.Equal(2f, hero.GetComponent<Animator>().GetFloat("Speed"));
+        Assert.InRange(at.position.x - from.x, 1.7f, 1.9f);
         Assert.Empty(Host.Errors);
     }
 
     [Fact]
-    public void J8_FlyOpensWingsAndLandsOrFallsUntilGrounded()
+    public void J8_FlightClimbsSteadilyAndFallsToTheRoadOrLandsAtOnce()
     {
         var play = Play.InGame();
         var hero = play.Get<PlayerControl>("Hero");
+        var at = hero.transform;
         play.Do("tap Fly");
         Assert.True(hero.IsFlying);
         Assert.True(play.Obj("Wings").activeSelf && play.Heard("Wings"));
@@ -126,48 +138,50 @@ public class HeroTests
         Assert.True(play.Obj("Shadow").activeSelf);
         Assert.Contains("[Fight]", play.Screen());
         Assert.True(play.Get<Animator>("Wings").GetBool("WingsOff"));
-        play.Do("tap Fly");
-        hero.transform.position = new Vector3(0f, 5f, 0f);
-        play.Do("tap Fly", "wait 0.5");
+        play.Do("tap Fly", "axis Mouse Y 1", "wait 0.3", "axis Mouse Y 0", "axis Vertical 1", "wait 2");
+        float y = at.position.y;
+        play.Do("wait 1");
+        float climb = at.position.y - y;
+        play.Do("wait 1");
+        Assert.InRange(climb, 3f, 4f);
+        Assert.InRange(at.position.y - y - climb, climb - 0.1f, climb + 0.1f);
+        play.Do("axis Vertical 0", "tap Fly", "wait 0.5");
         Assert.False(hero.IsFlying);
         Assert.False(play.Obj("Shadow").activeSelf);
         Assert.DoesNotContain("[Fight]", play.Screen());
-        hero.transform.position = Vector3.zero;
-        play.Do("wait 0.1");
+        play.Do("wait 4");
+        Assert.Equal(0f, at.position.y);
         Assert.True(play.Obj("Shadow").activeSelf);
         Assert.Contains("[Fight]", play.Screen());
         Assert.Empty(Host.Errors);
     }
 
     [Fact]
-    public void J9_AimShowsHookAndAimUiWithSlowerCamera()
+    public void J9_AimShowsHookAndAimUiAndTurnsTheCameraSlower()
     {
         var play = Play.InGame();
-        var cam = play.Get<ThirdPersonOrbitCam>("Main Camera");
-        play.Do("tap Fire");
+        var cam = play.Obj("Main Camera").transform;
+        play.Do("tap Fire", "axis Mouse X 1", "wait 0.5");
         Assert.True(play.Get<PlayerControl>("Hero").IsAiming);
         Assert.True(play.Obj("HookGun").activeSelf);
         Assert.Contains("[Hook]", play.Screen());
         Assert.DoesNotContain("[Fly]", play.Screen());
-        Assert.Equal(30f, cam.horizontalAimingSpeed);
-        Assert.Equal(30f, cam.verticalAimingSpeed);
-        play.Do("tap Fire");
+        Assert.Equal(15f, cam.eulerAngles.y, 0);
+        play.Do("axis Mouse X 0", "tap Fire", "axis Mouse X 1", "wait 0.5");
         Assert.False(play.Obj("HookGun").activeSelf);
         Assert.DoesNotContain("[Hook]", play.Screen());
         Assert.Contains("[Fly]", play.Screen());
-        Assert.Equal(100f, cam.horizontalAimingSpeed);
-        Assert.Equal(100f, cam.verticalAimingSpeed);
+        Assert.Equal(65f, cam.eulerAngles.y, 0);
         Assert.Empty(Host.Errors);
     }
 
     [Fact]
-    public void J10_HookKillsTheEnemyAndDragsItInThenTheHeroActsAgain()
+    public void J10_HookKillsTheEnemyTheCameraLooksAtAndDragsItInThenTheHeroActsAgain()
     {
         var play = Play.InGame();
         var hero = play.Get<PlayerControl>("Hero");
         var enemy = play.Obj("Enemy");
-        hero.transform.rotation = Quaternion.Euler(0f, -90f, 0f);
-        play.Do("tap Fire", "key V");
+        play.Do("axis Mouse X -1", "wait 0.9", "axis Mouse X 0", "tap Fire", "key V");
         Assert.True(play.Heard("Rope"));
         Assert.True(play.Get<LineRenderer>("HookGun").enabled);
         Assert.True((bool)Play.Field(enemy.GetComponent<Enemy>(), "Dead"));
@@ -176,6 +190,7 @@ public class HeroTests
         Assert.False(hero.IsFlying);
         play.Do("wait 2");
         Assert.InRange(enemy.transform.position.x, -3f, 0f);
+        Assert.Equal(0f, enemy.transform.position.y, 2);
         Assert.False(play.Get<LineRenderer>("HookGun").enabled);
         Assert.True(hero.IsAiming);
         play.Do("tap Fire");
@@ -233,29 +248,46 @@ public class HeroTests
     }
 
     [Fact]
-    public void J13_DuelWithTheClosestChaserEndsTwoSecondsAfterItsDeath()
+    public void J13_DuelStepsCloseInEachBlowLandsOnceAndItEndsTwoSecondsAfterTheDeath()
     {
         var play = Duel();
+        var hero = play.Obj("Hero").transform;
         var enemy = play.Get<Enemy>("Enemy");
         var other = play.Get<Enemy>("TrafficEnemy(Clone)");
+        System.Func<float> gap = () => Vector3.Distance(hero.position, enemy.transform.position);
         Assert.Equal("Walking", Play.Field(other, "State").ToString());
         Assert.Contains("[Attack]", play.Screen());
         Assert.DoesNotContain("[Fly]", play.Screen());
         Assert.Equal("[StreetEnemy]", play.Line("EnemyIcon"));
         Assert.Equal("fill 1.00", play.Line("EnemyHealthBar"));
         var cam = play.Obj("FightCamera");
-        Assert.True(cam.activeSelf);
         Assert.False(play.Obj("Main Camera").activeInHierarchy);
-        Assert.Equal(0.6f, cam.transform.localPosition.z, 1);
-        var anim = play.Get<Animator>("Hero");
-        play.Do("press StepForward");
-        Assert.True(anim.GetBool("FightMove") && anim.GetInteger("FightMoveDirection") == 1);
-        play.Do("release StepForward", "tap Attack");
-        Assert.False(anim.GetBool("FightMove"));
+        Assert.Equal((hero.eulerAngles.y + 270f) % 360f, cam.transform.eulerAngles.y, 0);
+        Assert.Equal(1.7f, cam.transform.position.y, 1);
+        var from = hero.position;
+        float start = gap();
+        play.Do("press StepForward", "wait 0.4", "release StepForward");
+        Assert.InRange(Vector3.Distance(from, hero.position), 0.6f, 0.7f);
+        Assert.True(gap() < start - 1f);
+        var fighter = hero.GetComponent<FightController>();
+        Assert.True(Until(play, () => fighter.CurrentState == FightController.FighterStates.Damaged));
+        Assert.InRange(gap(), PlayerStats.MinimumFightDistance, PlayerStats.MaximumFightDistance);
+        Assert.True(Until(play, () => fighter.CurrentState == FightController.FighterStates.Normal));
+        play.Do("tap Attack");
         Assert.Equal("fill 0.75", play.Line("EnemyHealthBar"));
-        Assert.True(Until(play, () => enemy.GetComponent<FightController>().CurrentState == FightController.FighterStates.Blocking, 1f));
-        for (int i = 0; i < 40 && !Until(play, () => (bool)Play.Field(enemy, "Dead"), 0.2f); i++) play.Do("tap Attack");
-        Assert.Equal("fill 0.00", play.Line("EnemyHealthBar"));
+        var foe = enemy.GetComponent<FightController>();
+        Assert.True(Until(play, () => foe.CurrentState == FightController.FighterStates.Blocking));
+        play.Do("wait 0.6", "tap Attack", "wait 1");
+        Assert.Equal("fill 0.75", play.Line("EnemyHealthBar"));
+        play.Do("press StepBack", "wait 0.4", "release StepBack");
+        Assert.True(gap() > PlayerStats.MaximumFightDistance + 0.5f);
+        var bars = new System.Collections.Generic.List<string> { play.Line("EnemyHealthBar") };
+        for (int i = 0; i < 40 && !Until(play, () => (bool)Play.Field(enemy, "Dead"), 0.2f); i++)
+        {
+            play.Do(play.Shows("[OK]") ? "tap OK" : "tap Attack");
+            if (bars.LastOrDefault() != play.Line("EnemyHealthBar")) bars.Add(play.Line("EnemyHealthBar"));
+        }
+        Assert.Equal(new[] { "fill 0.75", "fill 0.50", "fill 0.25", "fill 0.00" }, bars);
         Assert.Equal("50/250", play.Line("ExpText"));
         Assert.True(PlayerStats.Status == 51 && PlayerStats.EnemiesKilled == 1);
         Assert.Equal("Walking", Play.Field(other, "State").ToString());
@@ -312,8 +344,12 @@ public class HeroTests
         Assert.Equal(45, PlayerStats.Status);
         Assert.Equal(1, PlayerStats.CivilianKilled);
         Assert.Equal(2, PlayerStats.Level);
-        Assert.False(civilian.GetComponent<Rigidbody>().isKinematic);
-        play.Do("wait 4.8");
+        PlayerStats.Exp += 1225f;
+        Assert.Equal((3, 805f), (PlayerStats.Level, PlayerStats.Exp));
+        civilian.transform.position += Vector3.up;
+        play.Do("wait 0.6");
+        Assert.Equal(0f, civilian.transform.position.y);
+        play.Do("wait 4.2");
         Assert.True(civilian);
         play.Do("wait 0.3");
         Assert.False(civilian);
@@ -333,7 +369,7 @@ public class HeroTests
         play.Do("wait 0.1");
         Assert.False(rope.enabled);
         Assert.True(hero.IsAiming);
-        play.Do("tap Fire", "axis Horizontal 1", "wait 0.34", "axis Horizontal 0", "tap Fire", "tap Hook", "wait 1");
+        play.Do("tap Fire", "axis Mouse X 1", "wait 0.9", "axis Mouse X 0", "tap Fire", "tap Hook", "wait 1");
         Assert.False(play.Obj("Shadow").activeSelf);
         Assert.Equal(-5f, hero.CamScript.aimCamOffset.z);
         play.Do("wait 3");
@@ -369,23 +405,6 @@ public class HeroTests
         play.Do("release Block");
         Assert.Equal(normal, hero.CurrentState);
         Assert.Empty(Host.Errors);
-    }
-
-    [Fact]
-    public void ExpPastTheThresholdLevelsUpOnceAndCarriesTheRest()
-    {
-        var play = Play.InGame();
-        PlayerStats.Exp = 249f;
-        Assert.Equal(1, PlayerStats.Level);
-        PlayerStats.Exp += 1f;
-        Assert.Equal(2, PlayerStats.Level);
-        Assert.Equal(0f, PlayerStats.Exp);
-        Assert.Equal(425f, PlayerStats.ExpToNextLevel, 3);
-        Assert.Equal("2", play.Line("LevelText"));
-        PlayerStats.Exp += 1225f;
-        Assert.Equal(3, PlayerStats.Level);
-        Assert.Equal(800f, PlayerStats.Exp, 3);
-        Assert.Equal(722.5f, PlayerStats.ExpToNextLevel, 3);
     }
 
     [Fact]

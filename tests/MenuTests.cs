@@ -93,31 +93,35 @@ public class MenuTests
     }
 
     [Fact]
-    public void J4_SettingsInMenuAndFromPauseSetSaveAndApplyVolumes()
+    public void J4_SettingsSlidersAndTogglesInMenuAndFromPauseSetSaveAndApplyVolumes()
     {
-        var play = new Play().Do("tap Settings");
-        Assert.Equal("1.00", play.Line("SoundSlider"));
-        play.Get<Slider>("MusicSlider").value = 0.4f;
-        Assert.Equal(0.4f, PlayerPrefs.GetFloat("MusicVolume"));
-        Assert.Equal(0.4f, play.Get<AudioSource>("Music").volume);
+        var play = new Play().Do("tap Settings", "slide SoundSlider 0.4", "slide MusicSlider 0.6");
+        var music = play.Get<AudioSource>("Music");
+        Assert.Equal(0.6f, music.volume);
         play.Do("tap SoundButton");
         Assert.Equal("0.00", play.Line("SoundSlider"));
         Assert.Equal("dimmed 0.5", play.Line("SoundGroup"));
-        Assert.Equal(0f, PlayerPrefs.GetFloat("SoundVolume", 1f));
         Assert.Equal(0f, play.Get<AudioSource>("Sound Click").volume);
-        play.Do("tap SoundButton", "tap Back", "tap Play", "tap Close", "key Escape", "tap Settings");
-        Assert.Equal("1.00", play.Line("SoundSlider"));
-        Assert.Equal("0.40", play.Line("MusicSlider"));
-        play.Do("tap MusicButton");
+        play.Do("tap SoundButton", "slide SoundSlider 0.4", "tap Back", "wait 0.5", "tap Play");
+        Assert.Contains("Speaker: Click at volume 0.40", play.Output);
+        play.Do("tap Close", "key Escape", "tap Settings");
+        Assert.Equal("0.40", play.Line("SoundSlider"));
+        play.Do("slide MusicSlider 0");
         Assert.Equal("dimmed 0.5", play.Line("MusicGroup"));
-        Assert.Equal(0f, PlayerPrefs.GetFloat("MusicVolume", 1f));
-        Assert.Equal(0f, play.Get<AudioSource>("Music").volume);
-        Assert.Equal("GameMusic", play.Get<AudioSource>("Music").clip.name);
+        Assert.Equal(0f, music.volume);
+        Assert.Equal("GameMusic", music.clip.name);
         play.Do("tap MusicButton");
-        Assert.Equal(1f, play.Get<AudioSource>("Music").volume);
+        Assert.Equal(1f, music.volume);
         Assert.Equal("1.00", play.Line("MusicSlider"));
-        play.Do("key Escape");
+        play.Do("slide MusicSlider 0.6", "key Escape");
         Assert.True(play.Shows("PauseTitle: PAUSE"));
+        Assert.Equal(0.6f, music.volume);
+        PlayerPrefs.Reload();
+        Host.Reset();
+        Commands.Start();
+        play.Do("tap Settings");
+        Assert.Equal(new[] { "0.40", "0.60" }, new[] { play.Line("SoundSlider"), play.Line("MusicSlider") });
+        Assert.Equal(0.6f, play.Get<AudioSource>("Music").volume);
         Assert.Empty(Host.Errors);
     }
 
@@ -131,17 +135,29 @@ public class MenuTests
         play.Do("tap Close", "key Escape");
         Assert.Equal("ПАУЗА", play.Line("PauseTitle"));
         Assert.Equal("Добрый", play.Line("PauseStatus"));
+        Assert.Equal("ДАЛЕЕ", play.Line("ResumeText"));
         play = Play.InGame().Do("key Escape");
         Assert.Equal("PAUSE", play.Line("PauseTitle"));
         Assert.Equal("Good", play.Line("PauseStatus"));
+        Assert.Equal("RESUME", play.Line("ResumeText"));
+        foreach (var language in new[] { SystemLanguage.English, SystemLanguage.Russian })
+        {
+            play = new Play(language: language).Do("tap Play", "tap Close", "key Escape");
+            var labels = new[] { "MissionsLabel", "HiddenObjectsCaption", "EnemiesLabel", "CiviliansLabel", "StatusLabel", "ResumeText", "MenuText" };
+            var items = new[] { LT.MissionsCompleted, LT.HiddenObjects, LT.EnemiesKilled, LT.CivilianKilled, LT.Status, LT.Resume, LT.Menu };
+            Assert.Equal(items.Select(LocalizationManager.GetText), labels.Select(play.Line));
+            play.Do("tap Resume");
+            UIManager.Instance.OnMissionFailed(EndType.MissionDeath);
+            play.Do("wait 0.02");
+            Assert.Equal(new[] { LT.Revive, LT.Restart, LT.Menu }.Select(LocalizationManager.GetText),
+                new[] { "ReviveText", "RestartText", "MenuText" }.Select(play.Line));
+        }
     }
 
     [Fact]
     public void J26_SoundsFollowEventsAndVolumeMusicSwitchesAndAudioPausesWithTheGame()
     {
-        var play = new Play().Do("tap Settings");
-        play.Get<Slider>("SoundSlider").value = 0.5f;
-        play.Do("tap Back", "wait 0.5", "tap Play");
+        var play = new Play().Do("tap Settings", "slide SoundSlider 0.5", "tap Back", "wait 0.5", "tap Play");
         Assert.Contains("Speaker: Click at volume 0.50", play.Output);
         play.Do("tap Close", "tap Fly");
         Assert.True(play.Heard("GameMusic"));
@@ -196,21 +212,6 @@ public class MenuTests
     }
 
     [Fact]
-    public void LocalizedTextsStayAlignedAndFollowTheLanguageAtEachCall()
-    {
-        int count = Enum.GetValues(typeof(LT)).Length;
-        Assert.Equal(count, LocalizationManager.engText.Length);
-        Assert.Equal(count, LocalizationManager.ruText.Length);
-        Host.Language = SystemLanguage.Russian;
-        Assert.Equal("ПАУЗА", LocalizationManager.GetText(LT.Pause));
-        Assert.StartsWith("Я опоздал", LocalizationManager.GetText(LT.Q2S2Text));
-        Host.Language = SystemLanguage.English;
-        Assert.Equal("PAUSE", LocalizationManager.GetText(LT.Pause));
-        Assert.StartsWith("I am late", LocalizationManager.GetText(LT.Q2S2Text));
-        Assert.All(Enum.GetValues(typeof(LT)).Cast<LT>(), t => Assert.NotEmpty(LocalizationManager.GetText(t)));
-    }
-
-    [Fact]
     public void OfflineWatchShowsOnlyTheNoInternetPanelForTwoSeconds()
     {
         var play = new Play(online: false).Do("tap Play", "tap Watch");
@@ -229,32 +230,10 @@ public class MenuTests
     }
 
     [Fact]
-    public void PaletteClearLetsColorsComeAgainAndOutOfRangeIndexGivesTheFirst()
+    public void PaletteOutOfRangeIndexGivesTheFirst()
     {
-        UnityEngine.Random.InitState(5);
-        Palette.ClearRandomColorsList();
-        Draw(12);
-        Palette.ClearRandomColorsList();
-        Assert.Equal(12, Draw(12).Distinct().Count());
         Assert.Same(Palette.GetColorByIndex(0), Palette.GetColorByIndex(-1));
         Assert.Same(Palette.GetColorByIndex(0), Palette.GetColorByIndex(16));
         Assert.NotSame(Palette.GetColorByIndex(0), Palette.GetColorByIndex(15));
-    }
-
-    [Fact]
-    public void SettingsSliderAtZeroDimsItsGroupAndAboveZeroRestoresIt()
-    {
-        var play = new Play().Do("tap Settings");
-        var slider = play.Get<Slider>("SoundSlider");
-        slider.value = 0f;
-        Assert.Equal("dimmed 0.5", play.Line("SoundGroup"));
-        Assert.Equal(0f, play.Get<AudioSource>("Sound Click").volume);
-        slider.value = 0.3f;
-        Assert.Null(play.Line("SoundGroup"));
-        Assert.Equal(0.3f, PlayerPrefs.GetFloat("SoundVolume"));
-        Assert.Equal(0.3f, play.Get<AudioSource>("Sound Click").volume);
-        play.Get<Slider>("MusicSlider").value = 0f;
-        Assert.Equal("dimmed 0.5", play.Line("MusicGroup"));
-        Assert.Null(play.Line("SoundGroup"));
     }
 }

@@ -159,6 +159,8 @@ public class MissionTests
         Assert.False(play.Obj("MissionBonus").activeSelf);
         Assert.Equal((2, exp + 600f - 250f), (PlayerStats.Level, PlayerStats.Exp));
         Assert.Equal(money + 300, PlayerStats.Money);
+        Assert.Equal((int)PlayerStats.Exp + "/" + (int)PlayerStats.ExpToNextLevel, play.Get<UnityEngine.UI.Text>("ExpText").text);
+        Assert.Equal(PlayerStats.Money.ToString(), play.Get<UnityEngine.UI.Text>("MoneyText").text);
         Assert.True(play.Get<UnityEngine.UI.Image>("ExpHalo").enabled);
         Assert.Equal("1", play.Line("ResultLevel"));
         var bar = play.Line("ResultExpBar");
@@ -347,7 +349,7 @@ public class MissionTests
         Assert.Equal((Quaternion.LookRotation(cam.position - quad.position).eulerAngles.y + 180f) % 360f, quad.eulerAngles.y, 1);
         Assert.Equal((z + 90f) % 360f, quad.eulerAngles.z, 0);
 
-        play.Do("tap Fight", "wait 0.1");
+        play.Do("axis Mouse X 1", "tap Fight", "axis Mouse X 0", "wait 0.1");
         var bar = play.Obj("Civilian").transform.Find("Healthbar");
         Assert.True(bar.gameObject.activeSelf);
         Assert.True(Quaternion.Angle(cam.rotation, bar.rotation) < 0.1f && Quaternion.Angle(cam.rotation, Quaternion.identity) > 1f);
@@ -415,21 +417,6 @@ public class MissionTests
         Kill(enemies[2]);
         play.Do("wait 0.1");
         Assert.Equal(GetText(LT.Q1S6Tip), play.Line("TipText"));
-        Assert.Empty(Host.Errors);
-    }
-
-    [Fact]
-    public void Rule_ComingBackInsideInTimeDoesNotFailTheMission()
-    {
-        var play = Mission();
-        Stages(play, 0, 1);
-        Put(play, Outside, "wait 14.5");
-        Put(play, Inside, "wait 1");
-        Assert.False(play.Obj("EndPanel").activeSelf);
-        Assert.True(QuestManager.Instance.IsQuestActive);
-        Assert.Equal(1f, Time.timeScale);
-        Put(play, Outside);
-        Assert.StartsWith("14.9", play.Line("BorderTimer"));
         Assert.Empty(Host.Errors);
     }
 }

@@ -494,7 +494,7 @@ namespace UnityEngine
                     if (f.IsNotSerialized || f.IsInitOnly) continue;
                     bool ours = t.Assembly == typeof(Object).Assembly;
                     if (!ours && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (!ours && typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     f.SetValue(target, MapValue(f.GetValue(source), map));
                 }
             }

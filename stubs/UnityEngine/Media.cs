@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: animator, audio, renderers, materials, sprites and cameras.
 // The animator keeps its parameters; a state bound to a trigger calls its behaviour's OnStateExit
-// that long after the trigger while the animator is enabled. AudioSource.Play prints the speaker's line.
+// that long after the trigger while the animator is enabled; with applyRootMotion on, the bound motion
+// moves its object along its facing. AudioSource.Play prints the speaker's line.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,6 +19,7 @@ namespace UnityEngine
     {
         private static readonly Dictionary<int, string> Names = new Dictionary<int, string>();
         public bool applyRootMotion;
+        private Func<Animator, float> _motion;
         private Dictionary<int, (float length, StateMachineBehaviour behaviour)> _states = new Dictionary<int, (float, StateMachineBehaviour)>();
         [NonSerialized] private readonly Dictionary<int, object> _params = new Dictionary<int, object>();
         [NonSerialized] private readonly List<(StateMachineBehaviour behaviour, float left)> _playing = new List<(StateMachineBehaviour, float)>();
@@ -33,6 +35,10 @@ namespace UnityEngine
         {
             _states = new Dictionary<int, (float, StateMachineBehaviour)>(_states) { [StringToHash(trigger)] = (length, behaviour) };
         }
+
+        // The root motion of the controller's clips: the pace, in metres a second along the object's
+        // facing, that the current parameters give.
+        public void BindMotion(Func<Animator, float> pace) { _motion = pace; }
 
         public void SetBool(int id, bool value) { _params[id] = value; }
         public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
@@ -56,6 +62,7 @@ namespace UnityEngine
 
         private void Update()
         {
+            if (applyRootMotion && _motion != null) transform.position += transform.forward * (_motion(this) * Time.deltaTime);
             for (int i = 0; i < _playing.Count; i++)
             {
                 var (behaviour, left) = _playing[i];

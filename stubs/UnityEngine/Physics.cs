@@ -1,5 +1,7 @@
-// Stand-in for the Unity engine: plain box physics (no gravity, no joints) and the navigation agent.
-// A collider is a box around its transform's position, of the size the scene sets; rotation is ignored.
+// Stand-in for the Unity engine: plain box physics (gravity, drag, landing on top, a fixed joint that
+// carries its connected body) and the navigation agent. A collider is a box around its transform's
+// position plus its center, of the size the scene sets; rotation is ignored. A body on a child object
+// moves with its parent.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,7 +18,7 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool isTrigger;
-        public Vector3 size = Vector3.one;
+        public Vector3 center, size = Vector3.one;
         private bool _enabled = true;
 
         public bool enabled
@@ -29,7 +31,7 @@ namespace UnityEngine
             }
         }
 
-        public Bounds bounds { get { return new Bounds(transform.position, size); } }
+        public Bounds bounds { get { return new Bounds(transform.position + center, size); } }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
     }
 
@@ -41,19 +43,21 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool isKinematic, useGravity = true;
+        public float mass = 1f, drag;
         public Vector3 velocity;
 
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
         public void AddForce(Vector3 force)
         {
-            if (!isKinematic) velocity += force * Time.fixedDeltaTime;
+            if (!isKinematic) velocity += force / mass * Time.fixedDeltaTime;
         }
 
         public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
     }
 
-    // A joint reduced to what the hook needs: the connected body's whole object moves as the joint moves.
+    // A joint reduced to what the hook needs: the connected body's whole object moves as the joint moves,
+    // and neither gravity nor its velocity moves it meanwhile.
     public class FixedJoint : Component
     {
         public Vector3 anchor;
@@ -83,7 +87,8 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        private static HashSet<(Collider, Collider)> _touching = new HashSet<(Collider, Collider)>();
+        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+        private static HashSet<(Collider, Collider)> _touching = new HashSet<(Collider, Collider)>(), _now = new HashSet<(Collider, Collider)>();
 
         private static IEnumerable<Collider> Live()
         {
@@ -151,20 +156,48 @@ namespace UnityEngine
         internal static void Forget(GameObject go)
         {
             _touching.RemoveWhere(p => p.Item1.gameObject == go || p.Item2.gameObject == go);
+            _now.RemoveWhere(p => p.Item1.gameObject == go || p.Item2.gameObject == go);
+        }
+
+        private static bool On(Collider c) { return c && c.enabled && c.gameObject.activeInHierarchy; }
+
+        // A body that moves down onto a solid collider stops on its top.
+        private static void Land(Rigidbody body, float fall)
+        {
+            var solid = Live().Where(c => !c.isTrigger).ToList();
+            foreach (var mine in solid.Where(c => c.transform.Root == body.transform))
+                foreach (var other in solid.Where(c => c.transform.Root != body.transform))
+                {
+                    float top = other.bounds.max.y, lift = top - mine.bounds.min.y;
+                    if (lift <= 0f || lift > fall + 1e-4f || !Overlap(mine.bounds, other.bounds)) continue;
+                    var pos = body.transform.position;
+                    pos.y = top - (mine.transform.position.y - pos.y + (mine.center.y - mine.size.y / 2f));
+                    body.transform.position = pos;
+                    body.velocity.y = 0f;
+                }
         }
 
         internal static void Step()
         {
-            foreach (var body in Host.Live<Rigidbody>().Where(r => !r.isKinematic))
-                body.transform.position += body.velocity * Time.fixedDeltaTime;
+            float dt = Time.fixedDeltaTime;
+            var carried = Host.Live<FixedJoint>().Where(j => j.connectedBody && j.connectedBody.transform.Root != j.transform.Root)
+                .Select(j => j.connectedBody.transform.Root).ToList();
+            foreach (var body in Host.Live<Rigidbody>().Where(r => !r.isKinematic && r.transform.parent == null && !carried.Contains(r.transform)))
+            {
+                if (body.useGravity) body.velocity += gravity * dt;
+                body.velocity *= Math.Max(0f, 1f - body.drag * dt);
+                body.transform.position += body.velocity * dt;
+                if (body.velocity.y < 0f) Land(body, -body.velocity.y * dt);
+            }
             var colliders = Live().ToList();
-            var now = new HashSet<(Collider, Collider)>();
+            _now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    if (a.transform.Root == b.transform.Root || !Overlap(a.bounds, b.bounds)) continue;
-                    now.Add((a, b));
+                    // A collider switched off by a callback of this step does not enter again in it.
+                    if (!On(a) || !On(b) || a.transform.Root == b.transform.Root || !Overlap(a.bounds, b.bounds)) continue;
+                    _now.Add((a, b));
                     if (_touching.Contains((a, b))) continue;
                     if (a.isTrigger || b.isTrigger)
                     {
@@ -177,13 +210,13 @@ namespace UnityEngine
                         Host.SendToObject(b.gameObject, "OnCollisionEnter", new Collision { collider = a });
                     }
                 }
-            foreach (var (a, b) in _touching)
+            foreach (var (a, b) in _touching.ToList())
             {
-                if (now.Contains((a, b)) || !(a.isTrigger || b.isTrigger) || !colliders.Contains(a) || !colliders.Contains(b)) continue;
+                if (_now.Contains((a, b)) || !(a.isTrigger || b.isTrigger) || !colliders.Contains(a) || !colliders.Contains(b)) continue;
                 Host.SendToObject(a.gameObject, "OnTriggerExit", b);
                 Host.SendToObject(b.gameObject, "OnTriggerExit", a);
             }
-            _touching = now;
+            _touching = _now;
         }
     }
 
