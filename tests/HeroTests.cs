@@ -153,6 +153,11 @@ public class HeroTests
         Assert.Equal(0f, at.position.y);
         Assert.True(play.Obj("Shadow").activeSelf);
         Assert.Contains("[Fight]", play.Screen());
+        play.Do("wait 1.3", "tap OK");
+        var from = at.position;
+        play.Do("tap Fly", "axis Horizontal 1", "wait 0.06", "axis Horizontal 0", "tap Fly", "axis Vertical 1", "wait 2");
+        Assert.InRange(at.position.y, -0.01f, 0.01f);
+        Assert.InRange((at.position - from).magnitude, 5f, 7f);
         Assert.Empty(Host.Errors);
     }
 

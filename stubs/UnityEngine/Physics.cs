@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine: plain box physics (gravity, drag, landing on top, a fixed joint that
 // carries its connected body) and the navigation agent. A collider is a box around its transform's
 // position plus its center, of the size the scene sets; rotation is ignored. A body on a child object
-// moves with its parent.
+// moves with its parent. Landing: a body whose box went down into a solid box since the last step,
+// by its velocity or by anything else that moved it (root motion), is put back on that box's top and
+// stops falling; a body that was already lower than the top, beside or inside a box, is left alone.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -89,6 +91,7 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~(1 << 2);
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         private static HashSet<(Collider, Collider)> _touching = new HashSet<(Collider, Collider)>(), _now = new HashSet<(Collider, Collider)>();
+        private static Dictionary<Rigidbody, float> _heights = new Dictionary<Rigidbody, float>();
 
         private static IEnumerable<Collider> Live()
         {
@@ -161,7 +164,7 @@ namespace UnityEngine
 
         private static bool On(Collider c) { return c && c.enabled && c.gameObject.activeInHierarchy; }
 
-        // A body that moves down onto a solid collider stops on its top.
+        // A body that went down into a solid collider since the last step, by any move, stops on its top.
         private static void Land(Rigidbody body, float fall)
         {
             var solid = Live().Where(c => !c.isTrigger).ToList();
@@ -182,12 +185,16 @@ namespace UnityEngine
             float dt = Time.fixedDeltaTime;
             var carried = Host.Live<FixedJoint>().Where(j => j.connectedBody && j.connectedBody.transform.Root != j.transform.Root)
                 .Select(j => j.connectedBody.transform.Root).ToList();
+            var heights = _heights;
+            _heights = new Dictionary<Rigidbody, float>();
             foreach (var body in Host.Live<Rigidbody>().Where(r => !r.isKinematic && r.transform.parent == null && !carried.Contains(r.transform)))
             {
+                if (!heights.TryGetValue(body, out var height)) height = body.transform.position.y;
                 if (body.useGravity) body.velocity += gravity * dt;
                 body.velocity *= Math.Max(0f, 1f - body.drag * dt);
                 body.transform.position += body.velocity * dt;
-                if (body.velocity.y < 0f) Land(body, -body.velocity.y * dt);
+                Land(body, height - body.transform.position.y);
+                _heights[body] = body.transform.position.y;
             }
             var colliders = Live().ToList();
             _now = new HashSet<(Collider, Collider)>();
