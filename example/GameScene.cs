@@ -146,7 +146,7 @@ public static class GameScene
         shadow.AddComponent<FakeShadowScript>();
         var levelUp = Make.Obj("LevelUpEffect", hero.transform);
         levelUp.SetActive(false);
-        hero.Add<PlayerFightController>("_attackDamage", 10f, "_hitsInfo", Hits(), "HitColliders", new[] { left, right },
+        hero.Add<PlayerFightController>("_attackDamage", 25f, "_hitsInfo", Hits(), "HitColliders", new[] { left, right },
             "_enemyHitTag", "EnemyHit", "_hitRigs", new[] { left.GetComponent<Rigidbody>(), right.GetComponent<Rigidbody>() });
         hero.AddComponent<FightPlayerBehaviour>();
         hero.Add<TargetsScaner>("_targetLayer", (LayerMask)((1 << EnemyLayer) | (1 << CivilianLayer)));
@@ -182,7 +182,7 @@ public static class GameScene
         ragdoll.Box(0.6f, 1.8f, 0.6f).center = new Vector3(0f, 0.9f, 0f);
         ragdoll.AddComponent<Rigidbody>().isKinematic = true;
         var hand = Hand("Hand", go.transform, "EnemyHit", 0f);
-        go.Add<FightController>("_attackDamage", 25f, "_hitsInfo", Hits(), "HitColliders", new[] { hand, hand }, "_enemyHitTag", "PlayerHit");
+        go.Add<FightController>("_attackDamage", 10f, "_hitsInfo", Hits(), "HitColliders", new[] { hand, hand }, "_enemyHitTag", "PlayerHit");
         go.Add<TargetsScaner>("_targetLayer", (LayerMask)(1 << PlayerLayer));
         go.AddComponent<FightAiBehaviour>();
         go.Add<T>("Healthbar", go.GetComponentInChildren<UnityEngine.UI.Slider>(), "StartingHealth", 100f, "Exp", 50f, "EnemyIndex", index);

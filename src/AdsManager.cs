@@ -62,7 +62,6 @@ public class AdsManager : MonoBehaviour, IRewardedVideoAdListener {
     public void onRewardedVideoFinished(double amount, string name) {
         _lastRequester.OnVideoFinished();
         AnalyticManager.Instance.RewardedVideoFinishedCallback();
-        AnalyticManager.Instance.RewardShown();
     }
 
     public void onRewardedVideoClosed(bool finished) {

@@ -86,7 +86,7 @@ public class FightController : MonoBehaviour
             return;
         if (_isFight)
             SwitchState(FighterStates.Damaged);
-        _entity.TakeDamage(AttackDamage);
+        _entity.TakeDamage(coll.GetComponentInParent<FightController>().AttackDamage);
     }
 
     private void SwitchState(FighterStates state)

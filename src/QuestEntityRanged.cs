@@ -13,7 +13,8 @@ public class QuestEntityRanged : QuestEntity
     {
         base.Update();
 
-        Tform.LookAt(Player);
+        if (!Dead)
+            Tform.LookAt(Player);
     }
 
     protected override void CheckState()

@@ -16,7 +16,7 @@ public class QuestZoneBorder : MonoBehaviour {
     private void Awake() {
         _trns = transform;
         _mesh = GetComponent<MeshRenderer>();
-        _mat = new Material(_mesh.material);
+        _mat = _mesh.material;
         var mats = _mesh.materials;
         mats[0] = _mat;
         _mesh.materials = mats;

@@ -137,11 +137,11 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     public void SetSoundVolume(float volume)
     {
+        SoundVolume = volume;
         if (SoundVolumeChange == null)
         {
             return;
         }
-        SoundVolume = volume;
         SoundVolumeChange(volume);
     } // SetSoundVolume
 
@@ -150,11 +150,11 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     public void SetMusicVolume(float volume)
     {
+        MusicVolume = volume;
         if (MusicVolumeChange == null)
         {
             return;
         }
-        MusicVolume = volume;
         MusicVolumeChange(volume);
     } // SetMusicVolume
 

@@ -18,7 +18,7 @@ public class TargetsScaner : MonoBehaviour
         var hits = Physics.SphereCastAll(_trns.position, _maxDistance, _trns.up, 1f, _targetLayer);
         if (!hits.Any())
             return null;
-        var sortedHits = hits.OrderBy(h => h.distance).ToArray();
+        var sortedHits = hits.OrderBy(h => Vector3.Distance(_trns.position, h.transform.position)).ToArray();
         return sortedHits[0].transform;
     }
 }

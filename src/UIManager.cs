@@ -102,7 +102,7 @@ public class UIManager : MonoBehaviour, IShowVideo
     void Update()
     {
         //Debug
-        if (Input.GetKeyDown(KeyCode.Space))
+        if (Application.isEditor && Input.GetKeyDown(KeyCode.Space))
         {
             PlayerPrefs.DeleteAll();
         }
@@ -322,7 +322,8 @@ public class UIManager : MonoBehaviour, IShowVideo
             amount += Time.deltaTime/3;
             if (amount > 1)
             {
-                SoundManager.Instance.SetMusicVolume(_musicVolume);
+                if (SoundManager.Instance)
+                    SoundManager.Instance.SetMusicVolume(_musicVolume);
                 HidePopupText();
                 yield break;
             }

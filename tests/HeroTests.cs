@@ -213,6 +213,11 @@ public class HeroTests
         Assert.Equal(51.3f, hero.transform.eulerAngles.y, 0);
         Assert.Equal("0.50", play.Line("Healthbar"));
         Assert.True(play.Heard("EnemyDamaged1") || play.Heard("EnemyDamaged2") || play.Heard("EnemyDamaged3"));
+        var nearer = play.Obj("TrafficCivilian(Clone)").transform;
+        play.Do("wait 0.6");
+        nearer.position = new Vector3(-0.6f, 0f, 0.6f);
+        play.Do("tap Fight");
+        Assert.Equal(315f, hero.transform.eulerAngles.y, 0);
         Assert.Empty(Host.Errors);
     }
 
@@ -303,6 +308,8 @@ public class HeroTests
         Assert.Contains("[Fly]", play.Screen());
         Assert.False(cam.activeSelf);
         Assert.True(play.Obj("Main Camera").activeInHierarchy);
+        play.Do("key Space");
+        Assert.Equal(1, PlayerStats.EnemiesKilled);
         Assert.Empty(Host.Errors);
     }
 

@@ -319,6 +319,7 @@ public class MissionTests
         Assert.False(Cursor.visible);
         play.Do("key Escape");
         Assert.True(Cursor.visible);
+        Assert.Equal(CursorLockMode.None, Cursor.lockState);
         Assert.Empty(Host.Errors);
     }
 
