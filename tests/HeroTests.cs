@@ -34,7 +34,7 @@ public class HeroTests
     }
 
     [Fact]
-    public void J5_HudShowsStatsAndArmorBonusFillsTheBarWithMusicLowered()
+    public void HudShowsStatsAndArmorBonusFillsTheBarWithMusicLowered()
     {
         var play = Play.InGame(watchArmor: true);
         Assert.Equal("0/250", play.Line("ExpText"));
@@ -58,7 +58,7 @@ public class HeroTests
     }
 
     [Fact]
-    public void J6_PauseStopsTimeAndAudioShowsStatsAndLeadsToSettingsAndBack()
+    public void PauseStopsTimeAndAudioShowsStatsAndLeadsToSettingsAndBack()
     {
         var play = Play.InGame();
         PlayerStats.Exp = 12.9f;
@@ -93,7 +93,7 @@ public class HeroTests
     }
 
     [Fact]
-    public void J7_StickTurnsTheHeroToTheCameraWayWalksStopsAndSprints()
+    public void StickTurnsTheHeroToTheCameraWayWalksStopsAndSprints()
     {
         var play = Play.InGame();
         var hero = play.Get<PlayerControl>("Hero");
@@ -123,7 +123,7 @@ public class HeroTests
     }
 
     [Fact]
-    public void J8_FlightClimbsSteadilyAndFallsToTheRoadOrLandsAtOnce()
+    public void FlightClimbsSteadilyAndFallsToTheRoadOrLandsAtOnce()
     {
         var play = Play.InGame();
         var hero = play.Get<PlayerControl>("Hero");
@@ -162,7 +162,7 @@ public class HeroTests
     }
 
     [Fact]
-    public void J9_AimShowsHookAndAimUiAndTurnsTheCameraSlower()
+    public void AimShowsHookAndAimUiAndTurnsTheCameraSlower()
     {
         var play = Play.InGame();
         var cam = play.Obj("Main Camera").transform;
@@ -181,7 +181,7 @@ public class HeroTests
     }
 
     [Fact]
-    public void J10_HookKillsTheEnemyTheCameraLooksAtAndDragsItInThenTheHeroActsAgain()
+    public void HookKillsTheEnemyTheCameraLooksAtAndDragsItInThenTheHeroActsAgain()
     {
         var play = Play.InGame();
         var hero = play.Get<PlayerControl>("Hero");
@@ -204,7 +204,7 @@ public class HeroTests
     }
 
     [Fact]
-    public void J11_FightTapHitsTheNearestCivilianWhoTakesDamage()
+    public void FightTapHitsTheNearestCivilianWhoTakesDamage()
     {
         var play = Play.InGame();
         var hero = play.Obj("Hero");
@@ -222,7 +222,7 @@ public class HeroTests
     }
 
     [Fact]
-    public void J12_StreetEnemiesChaseHitAndWalkTheirRouteAgain()
+    public void StreetEnemiesChaseHitAndWalkTheirRouteAgain()
     {
         var play = Play.InGame();
         var hero = play.Obj("Hero").transform;
@@ -258,7 +258,7 @@ public class HeroTests
     }
 
     [Fact]
-    public void J13_DuelStepsCloseInEachBlowLandsOnceAndItEndsTwoSecondsAfterTheDeath()
+    public void DuelStepsCloseInEachBlowLandsOnceAndItEndsTwoSecondsAfterTheDeath()
     {
         var play = Duel();
         var hero = play.Obj("Hero").transform;
@@ -314,7 +314,7 @@ public class HeroTests
     }
 
     [Fact]
-    public void J14_EnemyHitLowersHealthAndWaterKillsTheHeroWasted()
+    public void EnemyHitLowersHealthAndWaterKillsTheHeroWasted()
     {
         var play = Play.InGame();
         var hero = play.Get<PlayerControl>("Hero");
@@ -336,7 +336,7 @@ public class HeroTests
     }
 
     [Fact]
-    public void J15_KilledCivilianDropsMoneyGivesExpWithLevelUpAndLowersStatus()
+    public void KilledCivilianDropsMoneyGivesExpWithLevelUpAndLowersStatus()
     {
         var play = Play.InGame();
         PlayerStats.Exp = 245f;

@@ -19,7 +19,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J1_MenuShowsWithMusicFacebookScrollingBackgroundProgressAndEscapeQuits()
+    public void MenuShowsWithMusicFacebookScrollingBackgroundProgressAndEscapeQuits()
     {
         var play = new Play();
         Assert.True(play.Shows("TapToBegin: Tap to begin"));
@@ -56,7 +56,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J2_SocialButtonsOpenTheirPages()
+    public void SocialButtonsOpenTheirPages()
     {
         var play = new Play().Do("tap Facebook");
         Assert.Contains("Application: open https://www.facebook.com/example-game-page/", play.Output);
@@ -68,7 +68,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J3_WatchFillsArmorAndLoadsTheGameCloseGoesStraightThere()
+    public void WatchFillsArmorAndLoadsTheGameCloseGoesStraightThere()
     {
         var play = new Play().Do("tap Play");
         Assert.Equal("BONUS", play.Line("BonusTitle"));
@@ -93,7 +93,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J4_SettingsSlidersAndTogglesInMenuAndFromPauseSetSaveAndApplyVolumes()
+    public void SettingsSlidersAndTogglesInMenuAndFromPauseSetSaveAndApplyVolumes()
     {
         var play = new Play().Do("tap Settings", "slide SoundSlider 0.4", "slide MusicSlider 0.6");
         var music = play.Get<AudioSource>("Music");
@@ -126,7 +126,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J25_TextsAreEnglishOrRussianBySystemLanguage()
+    public void TextsAreEnglishOrRussianBySystemLanguage()
     {
         var play = new Play(language: SystemLanguage.Russian).Do("tap Play");
         Assert.Equal("Нажмите чтобы продолжить", play.Line("TapToBegin"));
@@ -155,7 +155,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J26_SoundsFollowEventsAndVolumeMusicSwitchesAndAudioPausesWithTheGame()
+    public void SoundsFollowEventsAndVolumeMusicSwitchesAndAudioPausesWithTheGame()
     {
         var play = new Play().Do("tap Settings", "slide SoundSlider 0.5", "tap Back", "wait 0.5", "tap Play");
         Assert.Contains("Speaker: Click at volume 0.50", play.Output);
@@ -178,7 +178,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J27_PaletteDrawsPaletteColorsWithoutRepeatsAndGivesByIndex()
+    public void PaletteDrawsPaletteColorsWithoutRepeatsAndGivesByIndex()
     {
         UnityEngine.Random.InitState(3);
         Palette.ClearRandomColorsList();
@@ -191,7 +191,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J28_HiddenObjectsTextShowsForThreeSecondsAndCollectedObjectsAreKept()
+    public void HiddenObjectsTextShowsForThreeSecondsAndCollectedObjectsAreKept()
     {
         var play = Play.InGame();
         PlayerStats.HiddenObjectsCollected = 7;

@@ -69,7 +69,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void J16_EndPanelRestartsTheMissionRevivesAndGoesToMenu()
+    public void EndPanelRestartsTheMissionRevivesAndGoesToMenu()
     {
         var play = Mission();
         Stages(play, 0, 1);
@@ -104,7 +104,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void J17_MissionRunsFromNoticeThroughItsStagesToTheCompletePanel()
+    public void MissionRunsFromNoticeThroughItsStagesToTheCompletePanel()
     {
         var play = Play.InGame();
         play.Do("wait 9.9");
@@ -145,7 +145,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void J18_MissionCompleteTriplesTheRewardAnimatesAndSavesTheNextMission()
+    public void MissionCompleteTriplesTheRewardAnimatesAndSavesTheNextMission()
     {
         var play = Mission();
         Stages(play, 0, 7);
@@ -187,7 +187,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void J19_LeavingTheZoneCountsDownAndFailsTheMission()
+    public void LeavingTheZoneCountsDownAndFailsTheMission()
     {
         var play = Mission();
         Stages(play, 0, 1);
@@ -222,7 +222,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void J20_QuestEnemiesChaseOneAtATimeAndGoBackToTheirPost()
+    public void QuestEnemiesChaseOneAtATimeAndGoBackToTheirPost()
     {
         var play = Mission();
         Stages(play, 0, 1);
@@ -251,7 +251,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void J21_MinimapPlacesAndTurnsMarkersAndDropsDisabledItems()
+    public void MinimapPlacesAndTurnsMarkersAndDropsDisabledItems()
     {
         var play = Play.InGame();
         var hero = play.Obj("Hero").transform;
@@ -273,7 +273,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void J22_TrafficSpawnsAtWaypointsWalksThemAndStopsDuringMissions()
+    public void TrafficSpawnsAtWaypointsWalksThemAndStopsDuringMissions()
     {
         var play = Play.InGame();
         play.Do("wait 0.1");
@@ -299,7 +299,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void J23_HintZoneFadesItsMessageAndTheCursorFollowsInput()
+    public void HintZoneFadesItsMessageAndTheCursorFollowsInput()
     {
         var play = Play.InGame();
         play.Do("wait 0.5");
@@ -324,7 +324,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void J24_WorldEffectsFollowTheRoadTheCameraAndTheLanguage()
+    public void WorldEffectsFollowTheRoadTheCameraAndTheLanguage()
     {
         var play = Play.InGame();
         var text = play.Obj("FloatingText");
@@ -365,7 +365,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void Rule_Quest2TurnsFightOffPagesItsDialogAtSpacesAndSkipsTheSecondOffer()
+    public void Quest2TurnsFightOffPagesItsDialogAtSpacesAndSkipsTheSecondOffer()
     {
         var play = new Play(language: SystemLanguage.Russian);
         PlayerPrefs.SetInt("CurQuest", 1);
@@ -395,7 +395,7 @@ public class MissionTests
     }
 
     [Fact]
-    public void Rule_AStageAdvancesOnlyOnItsOwnEventAndCount()
+    public void AStageAdvancesOnlyOnItsOwnEventAndCount()
     {
         var play = Mission();
         Stages(play, 0, 1);
