@@ -80,7 +80,7 @@ public class Enemy : LivingEntity
 			else MoveToPlayer();
 			break;
 		case EnemyStates.CanHit:
-			if(Vector3.Distance(Player.position, Tform.position) > 1.3f)
+			if(Vector3.Distance(Player.position, Tform.position) > PlayerStats.MaximumFightDistance)
 				SwitchState(EnemyStates.Chasing);
 			else if(FightController.CanHit)
 				FightController.Hit();

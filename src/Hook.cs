@@ -44,7 +44,7 @@ public class Hook : MonoBehaviour
         Vector3 target;
         
         RaycastHit hit;
-        Physics.Raycast(_camTrns.position, _camTrns.forward, out hit, 100, _hookableLayers, QueryTriggerInteraction.Ignore);
+        Physics.Raycast(_camTrns.position, _camTrns.forward, out hit, PlayerStats.HookRange, _hookableLayers, QueryTriggerInteraction.Ignore);
         if (hit.collider)
         {
             _currentDragger = new GameObject("Rigidbody dragger");
@@ -81,7 +81,7 @@ public class Hook : MonoBehaviour
         }
         else
         {
-            target = _camTrns.position + _camTrns.forward*100;
+            target = _camTrns.position + _camTrns.forward*PlayerStats.HookRange;
             Invoke("OnCapReturned", 0.3f);
             _lineRend.SetPosition(0, _trns.position);
             _lineRend.SetPosition(1, target);

@@ -39,8 +39,8 @@ public class PausePanel : MonoBehaviour
 		_moneyText.text = PlayerStats.Money.ToString();
 		// Shows QuestNumber minus one, so a QuestNumber of 3 displays 2.
 		_missionsText.text = (QuestManager.QuestNumber - 1).ToString();
-		// The total of 20 is fixed here, giving output such as "7/20".
-		_hidObjText.text = PlayerStats.HiddenObjectsCollected + "/" + 20;
+		// Out of PlayerStats.TotalHidObjCount, giving output such as "7/20".
+		_hidObjText.text = PlayerStats.HiddenObjectsCollected + "/" + PlayerStats.TotalHidObjCount;
 		_enemiesText.text = PlayerStats.EnemiesKilled.ToString();
 		_civilianText.text = PlayerStats.CivilianKilled.ToString();
 		// A Status of 50 or above shows the localized Good, and anything below shows Evil.

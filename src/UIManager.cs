@@ -227,7 +227,7 @@ public class UIManager : MonoBehaviour, IShowVideo
 
     public void ShowHiddenObjectsText()
     {
-        _hidObjText.text = PlayerStats.HiddenObjectsCollected + "/" + 20;
+        _hidObjText.text = PlayerStats.HiddenObjectsCollected + "/" + PlayerStats.TotalHidObjCount;
         _hiddenObjectsTextContainer.SetActive(true);
         Invoke("HideHidObjText", 3);
     }
