@@ -18,7 +18,7 @@ public class HintManagement : MonoBehaviour
 	{
 		player = GameObject.FindGameObjectWithTag("Player");
 		// This object must be a child of the one holding ControlsTutorial.
-		manager = base.transform.parent.GetComponent<ControlsTutorial>();
+		manager = transform.parent.GetComponent<ControlsTutorial>();
 	}
 
 	private void OnTriggerEnter(Collider other)
@@ -27,7 +27,7 @@ public class HintManagement : MonoBehaviour
 		// the zone.
 		if (other.gameObject == player && !used)
 		{
-			manager.setShowMsg(show: true);
+			manager.setShowMsg(true);
 			manager.setMessage(message);
 			used = true;
 		}
@@ -37,8 +37,8 @@ public class HintManagement : MonoBehaviour
 	{
 		if (other.gameObject == player)
 		{
-			manager.setShowMsg(show: false);
-			Object.Destroy(base.gameObject);
+			manager.setShowMsg(false);
+			Destroy(gameObject);
 		}
 	}
 }

@@ -20,14 +20,13 @@ public class MapItem : MonoBehaviour
 
 	private void Awake()
 	{
-		_physicalTrns = base.transform;
+		_physicalTrns = transform;
 	}
 
 	private void Start()
 	{
 		MinimapScript.Instance.RegisterMapItem(this);
-		GameObject gameObject = Object.Instantiate(_uiPrefab);
-		_uiTrns = gameObject.GetComponent<RectTransform>();
+		_uiTrns = Instantiate(_uiPrefab).GetComponent<RectTransform>();
 		_uiTrns.SetParent(MinimapScript.Instance.MapImage);
 	}
 
@@ -35,12 +34,12 @@ public class MapItem : MonoBehaviour
 	{
 		// Unity's bool conversion is false for a null or destroyed minimap, so in that case
 		// nothing is unregistered or destroyed here.
-		if ((bool)MinimapScript.Instance)
+		if (MinimapScript.Instance)
 		{
 			MinimapScript.Instance.UnregisterMapItem(this);
-			if ((bool)_uiTrns)
+			if (_uiTrns)
 			{
-				Object.Destroy(_uiTrns.gameObject);
+				Destroy(_uiTrns.gameObject);
 			}
 		}
 	}

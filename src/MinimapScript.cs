@@ -96,7 +96,7 @@ public class MinimapScript : MonoBehaviour
 		// Unity yaw turns clockwise seen from above, while UI z rotation turns counterclockwise,
 		// hence the negation, plus a fixed -90 degree offset. Yaw 0 gives -90, and yaw 90 gives
 		// -180.
-		eulerAngles.z = 0f - gameItem.rotation.eulerAngles.y - 90f;
+		eulerAngles.z = -gameItem.rotation.eulerAngles.y - 90f;
 		mapItem.rotation = Quaternion.Euler(eulerAngles);
 	}
 }

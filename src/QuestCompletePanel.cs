@@ -75,7 +75,7 @@ public class QuestCompletePanel : MonoBehaviour, IShowVideo
 		_rewardRateTextField.text = "x" + _rewardRate;
 		_rewardExpTextField.text = "EXP: " + _reward.Exp * _rewardRate;
 		_rewardMoneyTextField.text = "$" + _reward.Gold * _rewardRate;
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 	}
 
 	public void OnRewardedPanelClosed()
@@ -89,7 +89,7 @@ public class QuestCompletePanel : MonoBehaviour, IShowVideo
 
 	public void ShowResultPanel(bool reward)
 	{
-		_videoAdPanel.gameObject.SetActive(value: false);
+		_videoAdPanel.gameObject.SetActive(false);
 		_startLevel = PlayerStats.Level;
 		// The fill fraction of the current level, read before the reward is added. For example,
 		// Exp 30 with 70 still needed gives 0.3.
@@ -102,7 +102,7 @@ public class QuestCompletePanel : MonoBehaviour, IShowVideo
 		PlayerStats.Money += _reward.Gold;
 		UIManager.Instance.SetExp();
 		UIManager.Instance.SetMoney();
-		_resultPanel.SetActive(value: true);
+		_resultPanel.SetActive(true);
 		StartCoroutine(AnimResults());
 	}
 
@@ -159,8 +159,8 @@ public class QuestCompletePanel : MonoBehaviour, IShowVideo
 			FinalizeResults();
 			return;
 		}
-		_resultPanel.SetActive(value: false);
-		base.gameObject.SetActive(value: false);
+		_resultPanel.SetActive(false);
+		gameObject.SetActive(false);
 		QuestManager.Instance.OnQuestEnded(win: true);
 	}
 }

@@ -62,7 +62,7 @@ public class QuestDialogWindow : MonoBehaviour, IShowVideo
 			}
 		}
 		SetDialogText();
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 	}
 
 	private void SetDialogText()

@@ -15,16 +15,16 @@ public class TextWindow : MonoBehaviour
 
 	public void ShowText(string titleText, string mainText)
 	{
-		UIManager.Instance.Pause(pause: true);
-		base.gameObject.SetActive(value: true);
+		UIManager.Instance.Pause(true);
+		gameObject.SetActive(true);
 		_titleTextField.text = titleText;
 		_mainTextField.text = mainText;
 	}
 
 	public void Hide()
 	{
-		UIManager.Instance.Pause(pause: false);
+		UIManager.Instance.Pause(false);
 		Time.timeScale = 1f;
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 	}
 }

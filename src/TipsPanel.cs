@@ -12,6 +12,6 @@ public class TipsPanel : MonoBehaviour
 	public void ShowTip(string tipText)
 	{
 		_tipTextField.text = tipText;
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 	}
 }

@@ -11,6 +11,6 @@ public class UIQuestLighter : MonoBehaviour
 
 	public void Enable(bool enable)
 	{
-		base.gameObject.SetActive(enable);
+		gameObject.SetActive(enable);
 	}
 }

@@ -10,7 +10,7 @@ public class UITurner : MonoBehaviour
 
 	private void Awake()
 	{
-		tform = base.transform;
+		tform = transform;
 	}
 
 	private void Update()

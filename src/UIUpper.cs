@@ -17,7 +17,7 @@ public class UIUpper : MonoBehaviour
 
 	private void Awake()
 	{
-		tform = base.transform;
+		tform = transform;
 	}
 
 	private void Update()
@@ -27,6 +27,6 @@ public class UIUpper : MonoBehaviour
 		tform.localPosition = vector;
 		// Destruction is rescheduled every frame, but the first scheduled call removes the object
 		// about lifeTime after its first Update.
-		Object.Destroy(base.gameObject, lifeTime);
+		Destroy(gameObject, lifeTime);
 	}
 }

@@ -14,7 +14,7 @@ public class WingsController : MonoBehaviour
 	private void Awake()
 	{
 		_anim = GetComponent<Animator>();
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 	}
 
 	public void SetWings(bool set)
@@ -23,7 +23,7 @@ public class WingsController : MonoBehaviour
 		{
 			if (set)
 			{
-				base.gameObject.SetActive(value: true);
+				gameObject.SetActive(true);
 			}
 			// Both triggers are reset so that a still-pending opposite trigger cannot fire after
 			// the new one.
@@ -31,7 +31,7 @@ public class WingsController : MonoBehaviour
 			_anim.ResetTrigger("WingsOn");
 			_anim.SetTrigger(set ? "WingsOn" : "WingsOff");
 			_isOn = set;
-			if ((bool)SoundManager.Instance)
+			if (SoundManager.Instance)
 			{
 				SoundManager.Instance.PlaySound(SoundManager.SoundName.Wings);
 			}
