@@ -114,8 +114,8 @@ public class QuestCompletePanel : MonoBehaviour, IShowVideo
 		// Total bar travel in levels: whole levels gained plus the change in fill. For example,
 		// starting at level 2 with 0.3 and ending at level 3 with 0.5 gives 1 + 0.2 = 1.2, so with
 		// _animTime 3 the bar moves 0.4 per second.
-		float num = PlayerStats.Level - _startLevel + (PlayerStats.Exp / (PlayerStats.Exp + PlayerStats.ExpToNextLevel) - _startValue);
-		float num2 = num / _animTime;
+		float barTravel = PlayerStats.Level - _startLevel + (PlayerStats.Exp / (PlayerStats.Exp + PlayerStats.ExpToNextLevel) - _startValue);
+		float barSpeed = barTravel / _animTime;
 		float timeLeft = _animTime;
 		while (timeLeft > 0f)
 		{
@@ -123,7 +123,7 @@ public class QuestCompletePanel : MonoBehaviour, IShowVideo
 			// Random.Range excludes its maximum.
 			_resultExpTextField.text = "EXP: " + Random.Range(100, 999);
 			_resultMoneyTextField.text = "$" + Random.Range(100, 999);
-			_startValue += num2 * Time.deltaTime;
+			_startValue += barSpeed * Time.deltaTime;
 			// Passing 1 wraps the bar and increments the displayed level, at most once per frame.
 			if (_startValue >= 1f)
 			{

@@ -48,13 +48,12 @@ public class QuestDialogWindow : MonoBehaviour, IShowVideo
 				// at 236.
 				if (text.Length > _maxTextLength)
 				{
-					string text2 = text.Remove(_maxTextLength);
+					string cut = text.Remove(_maxTextLength);
 					// The text needs a space within every stretch of _maxTextLength characters;
 					// without one, LastIndexOf returns -1 and Remove throws.
-					int startIndex = text2.LastIndexOf(" ");
-					string item = text2.Remove(startIndex) + "...";
-					_dialogParts.Add(item);
-					text = text.Substring(startIndex + 1);
+					int lastSpace = cut.LastIndexOf(" ");
+					_dialogParts.Add(cut.Remove(lastSpace) + "...");
+					text = text.Substring(lastSpace + 1);
 					continue;
 				}
 				_dialogParts.Add(text);

@@ -1,6 +1,6 @@
 /*
- * Copies the current fight camera's rotation onto this object every frame, so it keeps facing the
- * camera.
+ * Copies the current camera's rotation (the main or the fight camera) onto this object every frame,
+ * so it keeps facing the camera.
  */
 using UnityEngine;
 

@@ -22,9 +22,9 @@ public class UIUpper : MonoBehaviour
 
 	private void Update()
 	{
-		Vector2 vector = tform.localPosition;
-		vector.y += speed * Time.deltaTime;
-		tform.localPosition = vector;
+		Vector2 position = tform.localPosition;
+		position.y += speed * Time.deltaTime;
+		tform.localPosition = position;
 		// Destruction is rescheduled every frame, but the first scheduled call removes the object
 		// about lifeTime after its first Update.
 		Destroy(gameObject, lifeTime);
