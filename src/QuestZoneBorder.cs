@@ -17,9 +17,6 @@ public class QuestZoneBorder : MonoBehaviour {
         _trns = transform;
         _mesh = GetComponent<MeshRenderer>();
         _mat = _mesh.material;
-        var mats = _mesh.materials;
-        mats[0] = _mat;
-        _mesh.materials = mats;
         _borderRadius = _mesh.bounds.size.z / 2;
     }
 
